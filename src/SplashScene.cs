@@ -61,9 +61,9 @@ public class SplashScene : MonoBehaviour {
 			maxLevelNo = 1 ;
 		}
 		
-		// Buttons from index maxLevelNo up to 4 are locked; with maximum 2, buttons 0 and 1 stay
+		// Buttons from index maxLevelNo on are locked; with maximum 2, buttons 0 and 1 stay
 		// open.
-		for(int i = maxLevelNo ; i < 5 ; i++){
+		for(int i = maxLevelNo ; i < levelButtons.Length ; i++){
 			levelButtons[i].GetComponent<UISprite>().spriteName = "Lock" ;
 			levelButtons[i].GetComponent<UIButton>().normalSprite = "Lock";
 		}
@@ -103,6 +103,7 @@ public class SplashScene : MonoBehaviour {
 	}
 	
 	public void PlayButtonPress(){
+		GlobalScript.gameState = GlobalScript.GameState.other ;
 		loadingPanel.SetActive(true);
 		StartCoroutine(AfterPlayButtonPress());
 		
@@ -127,8 +128,8 @@ public class SplashScene : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Escape handling waits for this state change, so Escape does nothing during the four-second
-	/// loading panel.
+	/// Escape handling waits for this state change; Play sets other meanwhile, so Escape does
+	/// nothing during the four-second loading panel.
 	/// </summary>
 	IEnumerator AfterPlayButtonPress(){
 		yield return new WaitForSeconds(4);
@@ -139,6 +140,7 @@ public class SplashScene : MonoBehaviour {
 		
 	}
 	public void BackButtonPress(){
+		GlobalScript.gameState = GlobalScript.GameState.other ;
 		loadingPanel.SetActive(true);
 		StartCoroutine(AfterBackButtonPress());
 		ConsoliAds.Instance.ShowAd(1);
@@ -171,6 +173,7 @@ public class SplashScene : MonoBehaviour {
 		Application.Quit();
 	}
 	public void QuitNoButtonPress(){
+		GlobalScript.gameState = GlobalScript.GameState.MainMenu ;
 		ConsoliAds.Instance.ShowAd(0);
 		
 		
@@ -241,11 +244,11 @@ public class SplashScene : MonoBehaviour {
 				QuitNoButtonPress();
 			}
 			
-			if(GlobalScript.gameState == GlobalScript.GameState.MainMenu){
+			else if(GlobalScript.gameState == GlobalScript.GameState.MainMenu){
 				QuitButtonPress();
 			}
 			
-			if(GlobalScript.gameState == GlobalScript.GameState.LevelSelectMenu){
+			else if(GlobalScript.gameState == GlobalScript.GameState.LevelSelectMenu){
 				BackButtonPress();
 			}
 			

@@ -280,7 +280,7 @@ public class UIManager : MonoBehaviour {
 		currentVelocity = Mathf.Clamp(currentVelocity, -140, 90);
 		// Starting each tween from the needle's current angle keeps it moving on from where it is
 		// rather than snapping back.
-		needleTweenRotation.from= new Vector3(0,0,needle.transform.rotation.z);
+		needleTweenRotation.from= new Vector3(0,0,needle.transform.eulerAngles.z);
 		// Needle angle is 140 minus twice the clamped speed: 0 gives 140 and 90 gives -40, so the
 		// needle stops at -40 above speed 90.
 		needleTweenRotation.to=new Vector3(0,0,-currentVelocity*2+140);
