@@ -49,6 +49,7 @@ public static class Host {
 	/// <summary>Runs one command and returns what it prints, ending with the status line.</summary>
 	public static string Run(string line){
 		string[] words = line.Trim().Split(' ');
+		string rest = line.Trim().Substring(words[0].Length).Trim();
 		string output = "";
 		switch(words[0]){
 		case "send":
@@ -86,24 +87,22 @@ public static class Host {
 			}
 			break;
 		case "show":
-			string path = line.Trim().Substring(4).Trim();
-			if(Find(path) == null){
+			if(Find(rest) == null){
 				return "unknown object: " + line;
 			}
-			output = Show(Find(path));
+			output = Show(Find(rest));
 			break;
 		case "enter":
 		case "exit":
 		case "collide":
-			string target = line.Trim().Substring(words[0].Length).Trim();
-			if(Find(target) == null){
+			GameObject bus = Find("Bus");
+			if(Find(rest) == null || bus == null){
 				return "unknown object: " + line;
 			}
-			GameObject bus = objects["Bus"];
 			if(words[0] == "collide"){
-				Find(target).SendMessage("OnCollisionEnter", new Collision { collider = bus.GetComponent<Collider>() });
+				Find(rest).SendMessage("OnCollisionEnter", new Collision { collider = bus.GetComponent<Collider>() });
 			}else {
-				Find(target).SendMessage(words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", bus.GetComponent<Collider>());
+				Find(rest).SendMessage(words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", bus.GetComponent<Collider>());
 			}
 			break;
 		default:

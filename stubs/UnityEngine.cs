@@ -312,7 +312,6 @@ namespace UnityEngine {
 			foreach(MonoBehaviour behaviour in behaviours){
 				behaviour.StepRoutines();
 			}
-			Input.NextFrame();
 			if(levelToLoad >= 0){
 				GameObject.scene.Clear();
 				loadedLevel = levelToLoad;
