@@ -51,13 +51,14 @@ public static class Host {
 		string[] words = line.Trim().Split(' ');
 		string rest = line.Trim().Substring(words[0].Length).Trim();
 		string output = "";
+		GameObject target = Find(words[0] == "send" && words.Length > 1 ? words[1] : rest);
 		switch(words[0]){
 		case "send":
-			if(words.Length < 3 || Find(words[1]) == null){
+			if(words.Length < 3 || target == null){
 				return "unknown object: " + line;
 			}
 			if(words.Length < 4){
-				Find(words[1]).SendMessage(words[2]);
+				target.SendMessage(words[2]);
 			}else {
 				float number;
 				bool flag;
@@ -66,7 +67,7 @@ public static class Host {
 				if(value == null){
 					return "unknown object: " + line;
 				}
-				Find(words[1]).SendMessage(words[2], value);
+				target.SendMessage(words[2], value);
 			}
 			break;
 		case "key":
@@ -87,22 +88,22 @@ public static class Host {
 			}
 			break;
 		case "show":
-			if(Find(rest) == null){
+			if(target == null){
 				return "unknown object: " + line;
 			}
-			output = Show(Find(rest));
+			output = Show(target);
 			break;
 		case "enter":
 		case "exit":
 		case "collide":
 			GameObject bus = Find("Bus");
-			if(Find(rest) == null || bus == null){
+			if(target == null || bus == null){
 				return "unknown object: " + line;
 			}
 			if(words[0] == "collide"){
-				Find(rest).SendMessage("OnCollisionEnter", new Collision { collider = bus.GetComponent<Collider>() });
+				target.SendMessage("OnCollisionEnter", new Collision { collider = bus.GetComponent<Collider>() });
 			}else {
-				Find(rest).SendMessage(words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", bus.GetComponent<Collider>());
+				target.SendMessage(words[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", bus.GetComponent<Collider>());
 			}
 			break;
 		default:
@@ -118,7 +119,7 @@ public static class Host {
 		GameObject go = new GameObject(path.Substring(slash + 1));
 		if(slash >= 0){
 			string parentPath = path.Substring(0, slash);
-			go.transform.parent = (Find(parentPath) ?? Make(parentPath)).transform;
+			go.transform.parent = Obtain(parentPath).transform;
 		}
 		objects[path] = go;
 		if(!objects.ContainsKey(go.name)){
@@ -127,12 +128,16 @@ public static class Host {
 		return go;
 	}
 
+	static GameObject Obtain(string path){
+		return Find(path) ?? Make(path);
+	}
+
 	static T Put<T>(string path) where T : Component, new() {
-		return (Find(path) ?? Make(path)).AddComponent<T>();
+		return Obtain(path).AddComponent<T>();
 	}
 
 	static GameObject Off(string path){
-		GameObject go = Find(path) ?? Make(path);
+		GameObject go = Obtain(path);
 		go.SetActive(false);
 		return go;
 	}
