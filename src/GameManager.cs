@@ -118,6 +118,7 @@ public class GameManager : MonoBehaviour {
 						if(playTimeSlider.value <= 0){
 							GameObject.Find("UI Root/Camera/LevelFailed/Texture/ReferenceLabel").GetComponent<UILabel>().text = "Time Out." ;
 							playTimeSlider.value = 0 ;
+							currentTime = 0 ;
 						}
 						if(playHealthSlider.value <= 0 ){
 							GameObject.Find("UI Root/Camera/LevelFailed/Texture/ReferenceLabel").GetComponent<UILabel>().text = "Be careful" ;
