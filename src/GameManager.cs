@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour {
 	private GameObject player;
 
 	private float timer ;
-	private float bumpFuelState ;
+	private float usedFuel ;
 	private bool healthState = true;
 	
 
@@ -87,16 +87,16 @@ public class GameManager : MonoBehaviour {
 		if(timer >= 1){
 			timer = 0 ;
 			
-			bumpFuelState = bumpFuelState + player.rigidbody.velocity.magnitude ;
+			usedFuel = usedFuel + player.rigidbody.velocity.magnitude ;
 			Debug.Log("FuelState=" + fuelState.ToString());
 			
 		}
 		
 		// Clamp at zero; for example fuelState 500 with 250 used shows half a tank.
-		if(bumpFuelState >= fuelState){
+		if(usedFuel >= fuelState){
 			fuelSlider.value = 0 ;
 		}else{
-			fuelSlider.value = 1 - ( bumpFuelState / fuelState) ;
+			fuelSlider.value = 1 - ( usedFuel / fuelState) ;
 		}
 		
 		
