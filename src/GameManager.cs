@@ -284,7 +284,6 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	string GetTimeString(float sec)
 	{
-		string str = "00:00:00" ;
 		int minX = (int)sec / 60 ;
 			
 		int secX = (int)sec - (minX * 60);
@@ -304,9 +303,7 @@ public class GameManager : MonoBehaviour {
 			minStr = "0" + minX.ToString();
 		}
 		
-		str = minStr + ":" + secStr + ":" + mSecStr; 
-		
-		return str ;
+		return minStr + ":" + secStr + ":" + mSecStr;
 		
 	}
 	
